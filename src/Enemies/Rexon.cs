@@ -34,17 +34,16 @@ namespace S2ObjectDefinitions.Enemies
 			Sprite[] ImagesParts = new Sprite[6];
 			for (int i = 0; i < 6; i++)
 			{
-				Sprite[] _imagesSel = Images;
 				int imgNumb;
 
 				if (i == 5) imgNumb = 2;
 				else if (i == 4) imgNumb = 0;
 				else imgNumb = 1;
 
-				Sprite CT = new Sprite(_imagesSel[imgNumb]);
-				CT.Offset(Offsets[i * 2], Offsets[i * 2 + 1]);
+				Sprite part = new Sprite(Images[imgNumb]);
+				part.Offset(Offsets[i * 2], Offsets[i * 2 + 1]);
 
-				ImagesParts[i] = CT;
+				ImagesParts[i] = part;
 			}
 			sprite = new Sprite(ImagesParts);
 			#endregion
